@@ -81,11 +81,8 @@ namespace Nova.Monitoring.XcenterDispatcher
             if (fields.Length < 6)
                 return null;
             GetCronValue(fields, config);
-            // Hour and minute are read by splitting on single spaces, unlike the
-            // whitespace-trimmed fields check above. Extra spaces in the cron can therefore
-            // misalign them or throw.
-            config.Hour = Convert.ToInt32(cron.Split(' ')[2]);
-            config.Minute = Convert.ToInt32(cron.Split(' ')[1]);
+            config.Hour = Convert.ToInt32(fields[2]);
+            config.Minute = Convert.ToInt32(fields[1]);
             return config;
         }
 

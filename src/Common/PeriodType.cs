@@ -1,0 +1,9 @@
+namespace Nova.Monitoring.Common
+{
+    public enum PeriodType
+    {
+        Day,
+        Week,
+        Month
+    }
+}
