@@ -133,7 +133,7 @@ namespace Nova.Monitoring.XcenterDispatcher
             spotResult.ScreenId = result.Id;
             spotResult.TotalPoint = result.TotalPoint;
             spotResult.CabinetList = new List<SpotCabinetInfo>();
-            spotResult.Message = result.Massage;
+            spotResult.Message = result.Message;
             int errorTotalPoint = 0;
             int errorTotalRedPoint = 0;
             int errorTotalGreenPoint = 0;
@@ -162,7 +162,7 @@ namespace Nova.Monitoring.XcenterDispatcher
                     var moduleInfo = new SpotModuleInfo();
                     // Three points per pixel, one per colour: an 8x4 module has 96 points.
                     moduleInfo.TotalPoint = spotInspectionUnit.Width * spotInspectionUnit.Height * 3;
-                    moduleInfo.ErrorTotalPoint = spotInspectionUnit.AllErrorPointNumner;
+                    moduleInfo.ErrorTotalPoint = spotInspectionUnit.AllErrorPointNumber;
                     moduleInfo.ErrorTotalRedPoint = spotInspectionUnit.RedPointErrorNumber;
                     moduleInfo.ErrorTotalGreenPoint = spotInspectionUnit.GreenPointErrorNumber;
                     moduleInfo.ErrorTotalBluePoint = spotInspectionUnit.BluePointErrorNumber;
@@ -172,7 +172,7 @@ namespace Nova.Monitoring.XcenterDispatcher
                     moduleInfo.BusIndex = spotInspectionUnit.BusIndex;
                     moduleInfo.NumberOnThisBus = spotInspectionUnit.NumberOnThisBus;
                     cabinetInfo.ModuleList.Add(moduleInfo);
-                    errorTotalPoint += spotInspectionUnit.AllErrorPointNumner;
+                    errorTotalPoint += spotInspectionUnit.AllErrorPointNumber;
                     errorTotalRedPoint += spotInspectionUnit.RedPointErrorNumber;
                     errorTotalGreenPoint += spotInspectionUnit.GreenPointErrorNumber;
                     errorTotalBluePoint += spotInspectionUnit.BluePointErrorNumber;

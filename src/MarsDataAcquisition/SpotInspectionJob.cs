@@ -129,7 +129,7 @@ namespace Nova.Monitoring.MarsDataAcquisition
             var units = screen.Cabinets.SelectMany(box => box.SpotInspectionUnitList).ToList();
             SpotFinished?.Invoke(new SpotInspectionResult
             {
-                Result = units.All(unit => unit.AllErrorPointNumner == 0),
+                Result = units.All(unit => unit.AllErrorPointNumber == 0),
                 Id = sn,
                 TotalPoint = units.Sum(unit => unit.Width * unit.Height * 3),
                 IsSupportVirtualRed = screen.IsSupportVirtualRed,

@@ -7,7 +7,7 @@ namespace Nova.Monitoring.MarsDataAcquisition
         public bool Result { get; set; }
         public string Id { get; set; }
         public int TotalPoint { get; set; }
-        public string Massage { get; set; }
+        public string Message { get; set; }
         public bool IsSupportVirtualRed { get; set; }
         public List<SpotInspectionBox> SpotInspectionBoxList { get; set; }
         public long StartTime { get; set; }

@@ -4,7 +4,7 @@ namespace Nova.Monitoring.MarsDataAcquisition
     {
         public int Width { get; set; }
         public int Height { get; set; }
-        public int AllErrorPointNumner { get; set; }
+        public int AllErrorPointNumber { get; set; }
         public int RedPointErrorNumber { get; set; }
         public int GreenPointErrorNumber { get; set; }
         public int BluePointErrorNumber { get; set; }
