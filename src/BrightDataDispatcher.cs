@@ -59,11 +59,11 @@ namespace Nova.Monitoring.XcenterDispatcher
                     item.EnvironmentDefaultEnable = ((DisplaySmartBrightEasyConfigBase)info.DispaySoftWareConfig).AutoBrightSetting.OpticalFailureInfo.IsEnable;
                     item.EnvironmentDefaultRatio = ((DisplaySmartBrightEasyConfigBase)info.DispaySoftWareConfig).AutoBrightSetting.OpticalFailureInfo.BrightnessValue;
                     item.Segments = new List<AutoBrightMapping>();
-                    foreach (var Display in info.DisplayHardcareConfig.AutoBrightSetting.AutoBrightMappingList)
+                    foreach (var mapping in info.DisplayHardcareConfig.AutoBrightSetting.AutoBrightMappingList)
                     {
                         var autoBrightMapping = new AutoBrightMapping();
-                        autoBrightMapping.DisplayBright = Display.DisplayBright;
-                        autoBrightMapping.EnvironmentBright = Display.EnvironmentBright;
+                        autoBrightMapping.DisplayBright = mapping.DisplayBright;
+                        autoBrightMapping.EnvironmentBright = mapping.EnvironmentBright;
                         item.Segments.Add(autoBrightMapping);
                     }
                 }
@@ -84,9 +84,9 @@ namespace Nova.Monitoring.XcenterDispatcher
         private string GetCronStr(DateTime time)
         {
             var second = time.Second.ToString();
-            var second2 = time.Minute.ToString();
-            var second3 = time.Hour.ToString();
-            return second + " " + second2 + " " + second3 + " * *";
+            var minute = time.Minute.ToString();
+            var hour = time.Hour.ToString();
+            return second + " " + minute + " " + hour + " * *";
         }
 
         /// <summary>
@@ -126,8 +126,8 @@ namespace Nova.Monitoring.XcenterDispatcher
                 SmartBrightAdjustType type = (SmartBrightAdjustType)(item.ScheduleType - 1);
                 // A condition without a cron entry starts at the current time.
                 DateTime time = DateTime.Now;
-                bool cronListJudge = item.CronList == null || item.CronList.Count() < 1;
-                if (!cronListJudge)
+                bool hasNoCron = item.CronList == null || item.CronList.Count() < 1;
+                if (!hasNoCron)
                 {
                     var timeStr = GetGetTimeStr(item.CronList[0]);
                     // Only the time is taken from the cron, so Convert.ToDateTime gives today's
@@ -140,10 +140,10 @@ namespace Nova.Monitoring.XcenterDispatcher
             }
             // Mapping segments are taken only from the first condition that has any; segments on
             // later conditions are ignored.
-            BrightConditions sub2 = brightInfo.Conditions.FirstOrDefault(item => item.Segments != null && item.Segments.Count > 0);
-            if (sub2 != null)
+            BrightConditions segmentCondition = brightInfo.Conditions.FirstOrDefault(item => item.Segments != null && item.Segments.Count > 0);
+            if (segmentCondition != null)
             {
-                foreach (var item in sub2.Segments)
+                foreach (var item in segmentCondition.Segments)
                 {
                     ((DisplaySmartBrightEasyConfigBase)configInfo.DispaySoftWareConfig).AutoBrightSetting.AutoBrightMappingList.Add(new DisplayAutoBrightMapping() { EnvironmentBright = item.EnvironmentBright, DisplayBright = item.DisplayBright });
                     configInfo.DisplayHardcareConfig.AutoBrightSetting.AutoBrightMappingList.Add(new DisplayAutoBrightMapping() { EnvironmentBright = item.EnvironmentBright, DisplayBright = item.DisplayBright });
@@ -151,11 +151,11 @@ namespace Nova.Monitoring.XcenterDispatcher
             }
             // The first condition with the environment default enabled supplies the ratio. If none
             // has it enabled, IsEnable keeps the value it was created with.
-            BrightConditions sub1 = brightInfo.Conditions.FirstOrDefault(item => item.EnvironmentDefaultEnable);
-            if (sub1!=null)
+            BrightConditions defaultCondition = brightInfo.Conditions.FirstOrDefault(item => item.EnvironmentDefaultEnable);
+            if (defaultCondition!=null)
             {
                 ((DisplaySmartBrightEasyConfigBase)configInfo.DispaySoftWareConfig).AutoBrightSetting.OpticalFailureInfo.IsEnable = true;
-                ((DisplaySmartBrightEasyConfigBase)configInfo.DispaySoftWareConfig).AutoBrightSetting.OpticalFailureInfo.BrightnessValue = Convert.ToInt32(sub1.EnvironmentDefaultRatio);
+                ((DisplaySmartBrightEasyConfigBase)configInfo.DispaySoftWareConfig).AutoBrightSetting.OpticalFailureInfo.BrightnessValue = Convert.ToInt32(defaultCondition.EnvironmentDefaultRatio);
             }
             return configInfo;
         }

@@ -93,19 +93,19 @@ namespace Nova.Monitoring.XcenterDispatcher
         /// </summary>
         private void GetCronValue(string[] fields, ParameterInspectionCycleConfig config)
         {
-            bool weekJudge = fields[5] != "*"&&fields[5]!="?";
-            if (weekJudge)
+            bool hasWeekDay = fields[5] != "*"&&fields[5]!="?";
+            if (hasWeekDay)
             {
-                string[] months = fields[5].Split(',');
-                if (months.Count() > 0)
+                string[] weekDays = fields[5].Split(',');
+                if (weekDays.Count() > 0)
                 {
-                    config.Sign = Convert.ToInt32(months[0]);
+                    config.Sign = Convert.ToInt32(weekDays[0]);
                 }
                 config.Cycle = PeriodType.Week;
                 return;
             }
-            bool monthJudge = fields[3] != "*" && fields[3] != "?";
-            if (monthJudge)
+            bool hasMonthDay = fields[3] != "*" && fields[3] != "?";
+            if (hasMonthDay)
             {
                 string[] days = fields[3].Split(',');
                 if (days.Count() > 0)
