@@ -123,7 +123,6 @@ namespace Nova.Monitoring.XcenterDispatcher
             configInfo.DisplayHardcareConfig.OneDayConfigList = new List<OneSmartBrightEasyConfig>();
             foreach (var item in brightInfo.Conditions)
             {
-                SmartBrightAdjustType type = (SmartBrightAdjustType)(item.ScheduleType - 1);
                 // A condition without a cron entry starts at the current time.
                 DateTime time = DateTime.Now;
                 bool hasNoCron = item.CronList == null || item.CronList.Count() < 1;
