@@ -189,7 +189,7 @@ namespace Nova.Monitoring.XcenterDispatcher
             spotResult.DetectionStartTime = result.StartTime;
             // The end time is stamped at report time as Unix epoch milliseconds UTC, not taken
             // from the inspection.
-            spotResult.DetectionEndTime = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+            spotResult.DetectionEndTime = (long)(DateTime.UtcNow - DateTime.UnixEpoch).TotalMilliseconds;
             SystemLogCtrl.Info("点检结果数据转换完成:" + JsonConvert.SerializeObject(spotFinishedInfo));
             // With no sender indices, one notification goes out without a CascadeId. Otherwise
             // there is one notification per sender, and they all share the same data object.
